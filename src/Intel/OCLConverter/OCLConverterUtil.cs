@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 
+using EnvDTE;
 using Intel.OpenCL.Tools;
 using Microsoft.VisualStudio.VCProjectEngine;
 

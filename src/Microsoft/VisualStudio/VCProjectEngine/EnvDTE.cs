@@ -30,6 +30,13 @@ namespace Microsoft.VisualStudio.VCProjectEngine
     }
 
     [ComImportAttribute]
+    [GuidAttribute("60DDDAB8-1862-477F-8995-BB83FB33FCDA")]
+    [TypeIdentifierAttribute]
+    public interface VCProjectItem
+    {
+    }
+
+    [ComImportAttribute]
     [GuidAttribute("66B46D9E-4EBC-41BD-AD18-B831C6249E80")]
     [TypeIdentifierAttribute]
     public interface VCFile : VCProjectItem
