@@ -82,7 +82,7 @@ namespace Intel.OCLConverter
                 foreach(UIHierarchyItem hierarchyItem in selections) {
                     try {
                         Project prj = hierarchyItem.Object as Project;
-                        VCProject vcproject = prj.Object as VCProject;
+                        VCProject vcproject = (VCProject)prj.Object;
                         vcProjects.Add(vcproject);
                     }
                     catch { }
