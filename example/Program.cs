@@ -5,7 +5,6 @@
 // selected as a project that is not C++.
 using System;
 using System.ComponentModel.Design;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using EnvDTE;

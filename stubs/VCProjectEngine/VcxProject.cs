@@ -121,7 +121,6 @@ namespace Microsoft.VisualStudio.VCProjectEngine
 
     public class VcxFile : VCFile
     {
-        static readonly XNamespace ns = VcxProject.ns;
         readonly XElement item;
 
         public VcxFile(XElement item)
@@ -137,13 +136,12 @@ namespace Microsoft.VisualStudio.VCProjectEngine
         public string ItemType
         {
             get { return item.Name.LocalName; }
-            set { item.Name = ns + value; }
+            set { item.Name = VcxProject.ns + value; }
         }
     }
 
     public class VcxFilter : VCFilter
     {
-        static readonly XNamespace ns = VcxProject.ns;
         readonly XElement item;
 
         public VcxFilter(XElement item)
@@ -159,14 +157,14 @@ namespace Microsoft.VisualStudio.VCProjectEngine
 
         public string UniqueIdentifier
         {
-            get { return (string)item.Element(ns + "UniqueIdentifier"); }
-            set { item.SetElementValue(ns + "UniqueIdentifier", value); }
+            get { return (string)item.Element(VcxProject.ns + "UniqueIdentifier"); }
+            set { item.SetElementValue(VcxProject.ns + "UniqueIdentifier", value); }
         }
 
         public string Filter
         {
-            get { return (string)item.Element(ns + "Extensions"); }
-            set { item.SetElementValue(ns + "Extensions", value); }
+            get { return (string)item.Element(VcxProject.ns + "Extensions"); }
+            set { item.SetElementValue(VcxProject.ns + "Extensions", value); }
         }
     }
 
